@@ -276,6 +276,22 @@ namespace Encryptor_and_Decryptor
 			return r;
 		}
 
+		private string Encrypt(string key, string data) {
+			uint[] d = StringToUIntArray(data);
+			uint[] k = StringToUIntArray(key);
+			for (int i = 0; i < d.Length; i++)
+				d[i] = (d[i] + k[i % k.Length]) % 256;
+			return UIntArrayToString(d);
+		}
+
+		private string Decrypt(string key, string data) {
+			uint[] d = StringToUIntArray(data);
+			uint[] k = StringToUIntArray(key);
+			for (int i = 0; i < d.Length; i++)
+				d[i] = (d[i] + 256 - k[i % k.Length] % 256) % 256;
+			return UIntArrayToString(d);
+		}
+
 		private void cmdDecrypt_Click(object sender, System.EventArgs e)
 		{
 			if(txtSrcFile.Text.Length == 0)

@@ -158,13 +158,20 @@ namespace DataLengthAppender
 				return;
 			}
 
-			// Throws FormatException on non-numeric text, so nothing is written then.
-			int dataLength = System.Convert.ToInt32(txtDataLength.Text);
-			string dataLengthIn3CharString = GetLengthIn3CharString(dataLength);
+			try
+			{
+				// Non-numeric text throws FormatException: its message is shown and nothing is written.
+				int dataLength = System.Convert.ToInt32(txtDataLength.Text);
+				string dataLengthIn3CharString = GetLengthIn3CharString(dataLength);
 
-			AppendDataToFile( txtTargetFile.Text, dataLengthIn3CharString );
+				AppendDataToFile( txtTargetFile.Text, dataLengthIn3CharString );
 
-			System.Windows.Forms.MessageBox.Show("Done!"); 
+				System.Windows.Forms.MessageBox.Show("Done!"); 
+			}
+			catch (System.Exception ex)
+			{
+				System.Windows.Forms.MessageBox.Show(ex.Message);
+			}
 		}
 
 		private string GetLengthIn3CharString(int length)
