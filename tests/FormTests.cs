@@ -41,12 +41,15 @@ public class FormTests : IDisposable
 	}
 
 	[Fact]
-	public void MergerAppendsSourceBytesAfterTarget()
+	public void MergerAppendsSourceBytesAfterTargetWithinSeconds()
 	{
-		string src = FileWith("src", 0, 7, 255);
+		byte[] data = Enumerable.Range(0, 1 << 18).Select(b => (byte)b).ToArray();
+		string src = FileWith("src", data);
 		string dest = FileWith("dest", 1, 2);
+		var watch = System.Diagnostics.Stopwatch.StartNew();
 		Click(new File_Merger.frmMerger(), "cmdMerge_Click", "txtSrcFile", src, "txtDestFile", dest);
-		Assert.Equal(new byte[] { 1, 2, 0, 7, 255 }, File.ReadAllBytes(dest));
+		Assert.InRange(watch.Elapsed.TotalSeconds, 0, 10);
+		Assert.Equal(new byte[] { 1, 2 }.Concat(data), File.ReadAllBytes(dest));
 	}
 
 	[Fact]
@@ -69,7 +72,8 @@ public class FormTests : IDisposable
 	[Theory]
 	[InlineData("")]
 	[InlineData("abc")]
-	public void AppenderWithoutANumberLeavesTargetUnchanged(string length)
+	[InlineData("16777216")]
+	public void AppenderWithoutAThreeByteNumberLeavesTargetUnchanged(string length)
 	{
 		string target = FileWith("target", 9);
 		Click(new DataLengthAppender.frmDLA(), "cmdAppend_Click", "txtDataLength", length, "txtTargetFile", target);

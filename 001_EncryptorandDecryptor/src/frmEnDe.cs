@@ -264,9 +264,12 @@ namespace Encryptor_and_Decryptor
 			byte[] sdata = new byte[data.Length];
 			for (int i = 0; i < data.Length; i++)
 				sdata[i] = (byte)data[i];
-			bw.Write(sdata);
-			bw.Close();
-			fs.Close();
+			try {
+				bw.Write(sdata);
+			} finally {
+				bw.Close();
+				fs.Close();
+			}
 		}
 
 		private uint[] StringToUIntArray(string data) {

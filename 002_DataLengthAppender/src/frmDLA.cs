@@ -160,8 +160,11 @@ namespace DataLengthAppender
 
 			try
 			{
-				// Non-numeric text throws FormatException: its message is shown and nothing is written.
+				// Non-numeric text, or a length that three bytes can't hold, throws: its message is
+				// shown and nothing is written.
 				int dataLength = System.Convert.ToInt32(txtDataLength.Text);
+				if (dataLength < 0 || dataLength > 0xFFFFFF)
+					throw new System.OverflowException("The length of data must be between 0 and 16777215!");
 				string dataLengthIn3CharString = GetLengthIn3CharString(dataLength);
 
 				AppendDataToFile( txtTargetFile.Text, dataLengthIn3CharString );

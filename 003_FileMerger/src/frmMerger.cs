@@ -196,16 +196,22 @@ namespace File_Merger
 				byteData[i] = (byte)data[i];
 			}
 
-			bWrite.Write(byteData);
-			bWrite.Close();
-			fs.Close();
+			try
+			{
+				bWrite.Write(byteData);
+			}
+			finally
+			{
+				bWrite.Close();
+				fs.Close();
+			}
 		}
 
 		private String ReadDataFromFile(String file, long startPosition, int bytesToRead)
 		{
 			FileStream fs = new FileStream(file, FileMode.Open, FileAccess.Read);
 			BinaryReader br = new BinaryReader(fs);
-			String returnData = "";
+			System.Text.StringBuilder returnData = new System.Text.StringBuilder();
 			fs.Position = startPosition;
 
 			byte[] fileData = br.ReadBytes(bytesToRead);
@@ -216,10 +222,10 @@ namespace File_Merger
 			{
 				// Each byte becomes one char in the range 0 to 255, and the append loop casts each
 				// char back to a byte, so bytes are copied unchanged without any text encoding.
-				returnData = returnData + (char)b;
+				returnData.Append((char)b);
 			}
 
-			return returnData;
+			return returnData.ToString();
 		}
 	}
 }
