@@ -131,7 +131,7 @@ namespace Encryptor_and_Decryptor
 			this.cmdBrowse.Size = new System.Drawing.Size(80, 24);
 			this.cmdBrowse.TabIndex = 14;
 			this.cmdBrowse.Text = "B&rowse";
-			this.cmdBrowse.Click += new System.EventHandler(this.txtSource_Click);
+			this.cmdBrowse.Click += new System.EventHandler(this.cmdBrowse_Click);
 			// 
 			// txtDestFile
 			// 
@@ -199,7 +199,7 @@ namespace Encryptor_and_Decryptor
 			Application.Run(new frmEnDe());
 		}
 
-		private void txtSource_Click(object sender, System.EventArgs e)
+		private void cmdBrowse_Click(object sender, System.EventArgs e)
 		{
 			ofdSrcFile.ShowDialog();
 			txtSrcFile.Text = ofdSrcFile.FileName;

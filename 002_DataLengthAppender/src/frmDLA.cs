@@ -94,7 +94,7 @@ namespace DataLengthAppender
 			this.cmdBrowse.Size = new System.Drawing.Size(80, 24);
 			this.cmdBrowse.TabIndex = 23;
 			this.cmdBrowse.Text = "B&rowse";
-			this.cmdBrowse.Click += new System.EventHandler(this.txtBrowse_Click);
+			this.cmdBrowse.Click += new System.EventHandler(this.cmdBrowse_Click);
 			// 
 			// txtTargetFile
 			// 
@@ -135,7 +135,7 @@ namespace DataLengthAppender
 			System.Windows.Forms.Application.Run(new frmDLA());
 		}
 
-		private void txtBrowse_Click(object sender, System.EventArgs e)
+		private void cmdBrowse_Click(object sender, System.EventArgs e)
 		{
 			ofdTarget.ShowDialog();
 			// If the dialog is cancelled, FileName keeps its previous value, which is empty before
