@@ -196,11 +196,11 @@ namespace DataLengthAppender
 			// OpenOrCreate starts at offset 0, so moving to the end makes the write append instead
 			// of overwriting the file's first bytes.
 			fs.Position = fs.Length;
-			byte[] bytesToBeZoomed = new byte[ data.Length ];
+			byte[] byteData = new byte[ data.Length ];
 			for (int i=0; i<data.Length; ++i)
-				bytesToBeZoomed[i] = (byte)data[i];
+				byteData[i] = (byte)data[i];
 
-			bw.Write( bytesToBeZoomed );
+			bw.Write( byteData );
 			// Closing the writer flushes the buffered bytes before the stream closes.
 			bw.Close(); 
 			fs.Close();
